@@ -93,6 +93,10 @@ namespace UnityEngine
                 if (GetComponent(req.type) == null) AddComponent(req.type);
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
+            // Unity's serializer gives each serialized UnityEvent field an (empty) event.
+            foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                if (f.FieldType == typeof(Events.UnityEvent) && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && f.GetValue(c) == null)
+                    f.SetValue(c, new Events.UnityEvent());
             if (c is Transform t)
             {
                 var old = transform;
