@@ -58,7 +58,7 @@ namespace UnityEngine
 
     public static class Physics
     {
-        static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+        internal static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
         static BoxCollider[] Live() => Engine.objects.Where(g => g.activeInHierarchy)
             .SelectMany(g => g.components.OfType<BoxCollider>()).Where(c => c && c.enabled).ToArray();
