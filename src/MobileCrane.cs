@@ -190,6 +190,7 @@ public class MobileCrane : MonoBehaviour
 
     public void GamePlay()
     {
+        GameManager.instance.LevelComplete();
     }
 
 

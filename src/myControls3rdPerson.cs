@@ -139,6 +139,7 @@ public class myControls3rdPerson : MonoBehaviour
         if (counter == numberToPlant || counter > numberToPlant && !once)
         {
             once = true;
+            GameManager.instance.LevelComplete();
         }
     }
 
@@ -176,6 +177,7 @@ public class myControls3rdPerson : MonoBehaviour
         if (counter == numberToPlant || counter > numberToPlant && !once)
         {
             once = true;
+            GameManager.instance.LevelComplete();
             
 
         }

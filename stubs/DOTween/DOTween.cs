@@ -151,19 +151,21 @@ namespace DG.Tweening
             DOTween.To(t, () => t.anchoredPosition.y, y => t.anchoredPosition = new Vector2(t.anchoredPosition.x, y), (a, b, k) => a + (b - a) * k, endValue, duration);
     }
 
-    /// <summary>The Inspector-made tween: one looping move of its own transform by endValueV3 and
-    /// back, over duration seconds each way.</summary>
+    /// <summary>The Inspector-made tween: one looping move (or, of the Scale type, scale) of its own
+    /// transform by endValueV3 and back, over duration seconds each way.</summary>
     public class DOTweenAnimation : MonoBehaviour
     {
         public Vector3 endValueV3 = new Vector3(0, 0.2f, 0);
         public float duration = 1f;
+        public bool scale;
         Tween tween;
 
         public void DOPlay()
         {
             if (tween == null || tween.killed)
             {
-                tween = transform.DOMove(transform.position + endValueV3, duration).SetEase(Ease.Linear);
+                tween = (scale ? transform.DOScale(transform.localScale + endValueV3, duration)
+                    : transform.DOMove(transform.position + endValueV3, duration)).SetEase(Ease.Linear);
                 tween.loops = true;
             }
             tween.paused = false;
