@@ -1,6 +1,5 @@
 using DG.Tweening;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
 
@@ -38,7 +37,7 @@ public class FirstPersonTests : Scene
         stars.object_2 = Obj("Coin", null, true, typeof(RectTransform), typeof(Image));
         (stars.destination1, stars.destination2) = (Obj("Stars"), Obj("Coins"));
         var cr = Player<CrossHairRay>();
-        (cr.start, cr.addIn, cr.btn_Pick, cr.btn_Place, cr.needMore, cr.pickNumTxt, cr.mat) = (new UnityEvent(), addIn, pick, place, needMore, count, new Material());
+        (cr.addIn, cr.btn_Pick, cr.btn_Place, cr.needMore, cr.pickNumTxt, cr.mat) = (addIn, pick, place, needMore, count, new Material());
         return cr;
     }
 
@@ -120,7 +119,7 @@ public class FirstPersonTests : Scene
     {
         var gm = Session();
         var fp = Player<FPCSeeding>();
-        (fp.start, fp.btn_Pick, fp.btn_Place, fp.needMore, fp.pickNumTxt) = (new UnityEvent(), pick, place, needMore, count);
+        (fp.btn_Pick, fp.btn_Place, fp.needMore, fp.pickNumTxt) = (pick, place, needMore, count);
         fp.particles = Obj("Particles", Obj("Prefabs", null, false).transform, true, typeof(ParticleSystem));
         var rows = new GameObject[3];
         var seeds = new GameObject[3];

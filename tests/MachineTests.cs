@@ -1,7 +1,6 @@
 using ControlFreak2;
 using DG.Tweening;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
 
@@ -30,7 +29,6 @@ public class MachineTests : Scene
         var hook = Obj("Hook", crane.scrollPart, true, typeof(OnTriggerAction)).GetComponent<OnTriggerAction>();
         crane.scrollPart.localPosition = new Vector3(0, 0, 5);
         (hook.useTag, hook.onHook, hook.otherTags, crane.hook) = (true, true, new[] { "PickMe" }, hook.gameObject);
-        (hook.On_Trigger, hook.On_Trigger_Stay, hook.On_Trigger_Exit) = (new UnityEvent(), new UnityEvent(), new UnityEvent());
         (crane.rotationString, crane.trollyMoveString, crane.minRotatePart, crane.maxRotatePart, crane.minScroll, crane.maxScroll) = ("Turn", "Trolley", -30, 150, 4, 6);
         var (a, spotsA) = Load(0, 45);
         var (b, spotsB) = Load(60, 120);
