@@ -42,7 +42,7 @@ public class OilRefiningProcess : MonoBehaviour
         // Freezes the Animator until the player acts. A tap or OnFillBtn restores animSpeed.
         this.gameObject.GetComponent<Animator>().speed = 0;
         // counter 0 to 3 each offer one tappable prop. Counters 4 and 5 wait on the fill button
-        // instead, and 6 does nothing, so the Animator stays frozen there.
+        // instead, and 6 completes the level.
         if (counter == 0)
         {
             filler1.GetComponent<DOTweenAnimation>().DOPlay();
@@ -73,6 +73,7 @@ public class OilRefiningProcess : MonoBehaviour
         }
         else if (counter == 6)
         {
+            GamePlay();
         }
     }
     public void OnFillBtn()
@@ -87,7 +88,7 @@ public class OilRefiningProcess : MonoBehaviour
     }
     void GamePlay()
     {
-
+        GameManager.instance.LevelComplete();
     }
     // Update is called once per frame
     void Update()

@@ -78,6 +78,7 @@ public class OilRefiningProcessL10 : MonoBehaviour
         }
         else if (counter == 6)
         {
+            GamePlay();
         }
     }
     public void OnFillBtn()
@@ -91,7 +92,7 @@ public class OilRefiningProcessL10 : MonoBehaviour
     }
     void GamePlay()
     {
-
+        GameManager.instance.LevelComplete();
     }
     // Update is called once per frame
     void Update()

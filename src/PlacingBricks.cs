@@ -94,7 +94,7 @@ public class PlacingBricks : MonoBehaviour
     }
     void GamePlay()
     {
-
+        GameManager.instance.LevelComplete();
     }
     // Update is called once per frame
     void Update()

@@ -69,6 +69,7 @@ public class WallPaint : MonoBehaviour
                         if ( counter == numToPick || ( counter > numToPick && !once ) )
                         {
                             once = true;
+                            GameManager.instance.LevelComplete();
                         }
 
                     // The plane faces the camera and passes through the picked object's position.
