@@ -12,7 +12,7 @@ namespace UnityEngine
         public bool enabled = true;
         public bool isTrigger;
 
-        public Rigidbody attachedRigidbody
+        internal Rigidbody attachedRigidbody
         {
             get
             {
@@ -36,23 +36,22 @@ namespace UnityEngine
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-        FreezePosition = 14, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
+        FreezePosition = 14,
     }
 
     /// <summary>Holds its settings; AddForce changes the velocity and nothing moves the body.</summary>
     public class Rigidbody : Component
     {
-        public float drag, mass = 1f;
+        public float drag;
         public bool isKinematic, useGravity = true;
         public RigidbodyConstraints constraints;
         public Vector3 velocity;
-        public void AddForce(Vector3 force) => velocity += force / mass * Engine.fixedDeltaTime;
+        public void AddForce(Vector3 force) => velocity += force * Engine.fixedDeltaTime;
     }
 
     public class Collision
     {
-        public Collider collider;
+        internal Collider collider;
         public GameObject gameObject => collider.gameObject;
     }
 
@@ -88,7 +87,7 @@ namespace UnityEngine
                 }
                 if (miss || near > far || near < 0 || near > best) continue;
                 best = near;
-                hitInfo = new RaycastHit { collider = box, distance = near, point = ray.GetPoint(near) };
+                hitInfo = new RaycastHit { collider = box };
             }
             return hitInfo.collider != null;
         }
