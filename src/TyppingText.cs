@@ -14,10 +14,10 @@ public class TyppingText : MonoBehaviour
 
     public string text
     {
-        get { return saveMyText; }
         set
         {
             saveMyText = value;
+            StopAllCoroutines();
             StartCoroutine(TypeText(value));
         }
     }
@@ -28,11 +28,6 @@ public class TyppingText : MonoBehaviour
         myText.text = "";
         foreach (char letter in st)
         {
-            // A newer string replaces this one, so this run stops typing.
-            if (saveMyText != st)
-            {
-                yield break;
-            }
             myText.text += letter;
             yield return new WaitForSeconds(delay);
         }

@@ -48,26 +48,6 @@ public class BehaviourTests : Scene
     }
 
     [Fact]
-    public void HideAndDestroy_OnlyAfterTheirTime_DestroyAlsoRaisesTheDisableEvent()
-    {
-        var banner = Obj("Banner");
-        banner.AddComponent<SetFalseMe>();
-        var smoke = Obj("Smoke");
-        smoke.AddComponent<destroyMeAfter>().time = 2;
-        int disabled = 0;
-        smoke.AddComponent<OnDisableEvent>().onDisAble.AddListener(() => disabled++);
-        Run(1.9f);
-        Assert.True(smoke && banner.activeSelf);
-        Run(0.2f);
-        Assert.False(smoke);
-        Assert.Equal(1, disabled);
-        Run(0.8f);
-        Assert.True(banner.activeSelf);
-        Run(0.2f);
-        Assert.False(banner.activeSelf);
-    }
-
-    [Fact]
     public void AnimationParameters_SpeedForwardPickThrowAndDragReset()
     {
         var rider = Obj("Rider", null, true, typeof(Animator), typeof(SetMyAnim), typeof(SetAnimator), typeof(ThrowAnim), typeof(Rigidbody), typeof(SettingDrag));

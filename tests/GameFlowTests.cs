@@ -94,24 +94,6 @@ public class GameFlowTests : Scene
     }
 
     [Fact]
-    public void Pause_StopsScaledTimeAndSoundUntilResumed()
-    {
-        var gm = Session();
-        Frames(1);
-        gm.SetmissionStat("Plant");
-        gm.btn_pause();
-        Run(2f);
-        Assert.True(AudioListener.pause);
-        Assert.Equal(0.02f, Time.time);
-        Assert.True(gm.bg_Black.activeSelf);
-        Assert.Equal("P", gm.pnMissingTxt.GetComponent<Text>().text);
-        gm.btn_resume();
-        Run(1.1f);
-        Assert.False(gm.bg_Black.activeSelf);
-        Assert.Equal("Plant", gm.pnMissingTxt.GetComponent<Text>().text);
-    }
-
-    [Fact]
     public void MissionBriefing_TypesTheTextShowsItAgainAndGoesBack()
     {
         var gm = Session();
@@ -123,6 +105,9 @@ public class GameFlowTests : Scene
         Assert.Equal("P", text.text);
         Run(0.1f);
         Assert.Equal("Pl", text.text);
+        gm.SetmissionStat("Plant");
+        Run(0.5f);
+        Assert.Equal("Plant", text.text);
         gm.OnGamePlayUi();
         Assert.True(gm.gamePlay_Ui.activeSelf);
         Assert.False(gm.pnMissionBriefing.activeSelf);

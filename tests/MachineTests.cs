@@ -143,6 +143,10 @@ public class MachineTests : Scene
         Assert.True(p.progressBar.fillAmount == 0.75f && !Completed(gm));
         Hit();
         Assert.True(Completed(gm));
+        var (gm2, q) = (Session(), Player());
+        Frames(1);
+        q.OnProgressBar(4);
+        Assert.True(Completed(gm2));
 
         var sprite = p.waterBtn.GetComponent<Image>();
         p.OnWaterBtn();
