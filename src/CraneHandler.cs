@@ -71,8 +71,7 @@ public class CraneHandler : MonoBehaviour
             materials[i].GetComponent<DOTweenAnimation>().DOPause();
         }
         InatializePosAnim();
-		// Child count is read once from the first material and reused for every later one, so each
-		// material must hold that many children.
+		// Child count of the current material; OnPlacingPosition reads it again for each one.
 		counter = materials [repeat].transform.childCount;
     }
 
@@ -81,6 +80,7 @@ public class CraneHandler : MonoBehaviour
     public void OnPlacingPosition()
     {
         once_1 = false;
+		counter = materials [repeat].transform.childCount;
 		materials[repeat].transform.parent = null;
         materials[repeat].GetComponent<BoxCollider>().enabled = false;
         hook.GetComponent<BoxCollider>().enabled = true;
@@ -182,23 +182,19 @@ public class CraneHandler : MonoBehaviour
 		}
 
 		if (StateScroll == 1) {
-			if (scrollPart.transform.localPosition.z >= maxScroll) {
-				// Returning here skips the rope input for this step, so the rope freezes while the
-				// trolley is held at its limit.
-				return;
+			// At its limit the trolley stops; the rope input below still runs.
+			if (scrollPart.transform.localPosition.z < maxScroll) {
+				scrollPart.Translate (Vector3.forward * Time.deltaTime * 2);
 			}
-			scrollPart.Translate (Vector3.forward * Time.deltaTime * 2);
 		}
 
 		if (StateScroll == -1)
 		{
 
-			if (scrollPart.transform.localPosition.z <= minScroll)
+			if (scrollPart.transform.localPosition.z > minScroll)
 			{
-				return;
+				scrollPart.Translate (-Vector3.forward * Time.deltaTime * 2);
 			}
-
-			scrollPart.Translate (-Vector3.forward * Time.deltaTime * 2);
 		}
      
 		if (DownUpStat == 1) {

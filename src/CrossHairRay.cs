@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
@@ -151,7 +152,8 @@ public class CrossHairRay : MonoBehaviour
 
     public void OnPlaceBtn()
     {
-        Invoke("ChangeMat", 0.5f);
+        // The planted spot is handed on, so aiming at another spot meanwhile doesn't change it.
+        StartCoroutine(ChangeMat(obj_2));
         StarsAndCoins.instance.GoToDestination_2();
         // Untagging keeps the same spot from being aimed and planted again.
         obj_2.tag = "Untagged";
@@ -175,9 +177,10 @@ public class CrossHairRay : MonoBehaviour
 		}
     }
 
-    void ChangeMat()
+    IEnumerator ChangeMat(GameObject planted)
     {
-        obj_2.GetComponent<MeshRenderer>().material = mat;
+        yield return new WaitForSeconds(0.5f);
+        planted.GetComponent<MeshRenderer>().material = mat;
     }
 
     public void OnPlaceBtnFrt()

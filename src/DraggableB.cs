@@ -92,7 +92,9 @@ public class DraggableB : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
         lastpos = eventData.position;
         takingPos = false;
         tagToBeFind = "S1";
-        if (eventData.selectedObject.tag == tagToBeFind)
+        // A sprite that is not interactable is not selected, and after the last part nothing is
+        // left to drop: the drop zone stays hidden then.
+        if (spriteNum < totalParts && eventData.selectedObject != null && eventData.selectedObject.tag == tagToBeFind)
         {
             dropSprite.SetActive(true);
             eventData.selectedObject.transform.DOScale(1.5f, 0.1f).SetEase(Ease.InOutSine);
@@ -120,7 +122,7 @@ public class DraggableB : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
         {
             return;
         }
-        if (draggableSprite[spriteNum] != null)
+        if (spriteNum < totalParts && draggableSprite[spriteNum] != null)
         {
             draggableSprite[spriteNum].GetComponent<RectTransform>().DOAnchorPos(spritePos[spriteNum], 0.5f).SetEase(Ease.InOutSine);
             draggableSprite[spriteNum].transform.DOScale(1f, 0.1f).SetEase(Ease.InOutSine);
@@ -136,7 +138,8 @@ public class DraggableB : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 
     public void HighlightTheDesiredObject(int n)
     {
-        fbx_3DModel_trans[n].SetActive(true);
+        if (n < totalParts)
+            fbx_3DModel_trans[n].SetActive(true);
     }
     void DisableHighlighter(int n)
     {

@@ -209,6 +209,9 @@ public class ItemLoading : MonoBehaviour
                         gObj.transform.DORotate(itemPos2[counter].localEulerAngles, 1f);
                         gObj.transform.DOScale(itemPos2[counter].localScale, 1f);
                         itemPos2[counter].transform.gameObject.SetActive(false);
+                        // The placed piece can't be picked again.
+                        gObj.tag = "Untagged";
+                        gObj.GetComponent<BoxCollider>().enabled = false;
 
                         gObj = null;
                         counter++;

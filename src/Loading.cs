@@ -62,6 +62,9 @@ public class Loading : MonoBehaviour {
 	public void OnClick(string level){
         Time.timeScale = 1;
         load.fillAmount = 0f; 
+		// A held load stalls any load queued after it, so it is let go first.
+		if (async != null)
+			async.allowSceneActivation = true;
 		async = SceneManager.LoadSceneAsync (level);
 	}
 }

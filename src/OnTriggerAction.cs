@@ -159,7 +159,11 @@ public class OnTriggerAction : MonoBehaviour
                 {
                     On_Trigger_Exit.Invoke();
 
-
+                    // Like the options on enter, only for a listed tag.
+                    if(playOtherTween)
+                    {
+                        other.GetComponent<DOTweenAnimation>().DOPlay();
+                    }
                    
                     break;
                
@@ -170,12 +174,6 @@ public class OnTriggerAction : MonoBehaviour
         {
             On_Trigger_Exit.Invoke();
         }
-        // This runs for any exiting collider, whether or not its tag matched, and needs a
-        // DOTweenAnimation on it.
-        if(playOtherTween)
-        {
-            other.GetComponent<DOTweenAnimation>().DOPlay();
-            }
     }
 
    /// <summary>

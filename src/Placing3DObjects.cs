@@ -110,21 +110,21 @@ public class Placing3DObjects : MonoBehaviour
                 distance = Vector3.Distance(gObj.transform.position, placingPosition[counter].position);
                 if (distance < dropDistance)
                 {              
-                  
-                    gObj.transform.DOMove(placingPosition[counter].position, 0.5f).SetEase(Ease.OutQuad).
+                    // Clearing gObj lets the next touch start fresh; the snapping object can't be
+                    // grabbed or released again before it lands.
+                    GameObject placed = gObj;
+                    gObj = null;
+                    placed.GetComponent<BoxCollider>().enabled = false;
+                    placed.transform.DOMove(placingPosition[counter].position, 0.5f).SetEase(Ease.OutQuad).
                     OnComplete(()=>
                     {
                             // The callback reads counter when it runs, which is before it is
                             // incremented, so it still targets the slot that was dropped on.
                             placingPosition[counter].GetComponent<DOTweenAnimation>().DOPause();
-                            gObj.transform.DORotate(placingPosition[counter].localEulerAngles, 0.5f);
+                            placed.transform.DORotate(placingPosition[counter].localEulerAngles, 0.5f);
                             placingPosition[counter].gameObject.SetActive(false);
-                            gObj.GetComponent<BoxCollider>().enabled = false;
                             counter++;
                             Invoke("InatilizeCementItems", 1.5f);
-                            // Clearing gObj lets the next touch start fresh. A new drag begun
-                            // during the 0.5 s snap gets cleared too.
-                            gObj = null;
 
                             
                     });
@@ -132,6 +132,7 @@ public class Placing3DObjects : MonoBehaviour
                 else if (distance > dropDistance)
                 {
                     gObj.transform.DOMove(objToPickPos[counter],1).SetEase(Ease.InOutSine);
+                    gObj = null;
                 }
 
             }

@@ -57,6 +57,8 @@ public class PlacingBricks : MonoBehaviour
         }
         else
         {
+            // Every slot is laid: the brick stack, still open, is locked.
+            brickStack.GetComponent<BoxCollider>().enabled = false;
             Invoke("GamePlay", 3);
         }
     }
@@ -172,24 +174,30 @@ public class PlacingBricks : MonoBehaviour
                     // Level 3 uses a fixed snap radius of 4 units instead of a configurable one.
                     if (distance < 4f)
                     {
-                        gObj.transform.DOMove(placingPosition[counter].position, 0.5f).SetEase(Ease.OutQuad)
+                        // The callbacks act on this piece, not on a copy touched meanwhile; both
+                        // stacks stay locked until the next one is armed.
+                        GameObject placed = gObj;
+                        gObj = null;
+                        cementStack.GetComponent<BoxCollider>().enabled = false;
+                        brickStack.GetComponent<BoxCollider>().enabled = false;
+                        placed.transform.DOMove(placingPosition[counter].position, 0.5f).SetEase(Ease.OutQuad)
                         .OnComplete(()=>
                         {
                             print("Working");
                             // After snapping to the slot, the piece moves on into the mixture
                             // point. counter changes only when that second move finishes.
-                            gObj.transform.DOMove(mixturePos.position, 0.5f).
+                            placed.transform.DOMove(mixturePos.position, 0.5f).
                             OnComplete(() =>
                             {
 
                                 counter++;
                                 // The name test is evaluated after counter is incremented, so
                                 // counter 2, 4 or 6 means a brick has just completed a pair.
-                                if (gObj.name == "Cement")
+                                if (placed.name == "Cement")
                                 {
                                     Invoke("InatilizeBrickItems", 1);
                                 }
-                                else if (gObj.name == "Brick")
+                                else if (placed.name == "Brick")
                                 {
 
                                     if (counter == 2 || counter == 4 || counter == 6)
@@ -201,10 +209,7 @@ public class PlacingBricks : MonoBehaviour
                                         Invoke("InatilizeCementItems", 1);
                                     }
                                 }
-                                // Hidden rather than destroyed, so each placement leaves an
-                                // inactive copy in the scene.
-                                gObj.SetActive(false);
-                                gObj = null;
+                                Destroy(placed);
 
 
                             });
@@ -218,14 +223,15 @@ public class PlacingBricks : MonoBehaviour
                         if (gObj.name == "Cement")
                         { 
                             gObj.transform.DOMove(cementInstPos.position, 1).SetEase(Ease.InOutSine);
-                            // The return tween keeps running on the copy after the reference is
-                            // dropped, and the copy is left at the spawn point.
+                            // The copy goes back to the spawn point and is destroyed there.
+                            Destroy(gObj, 1);
                             gObj = null;
                             cementStack.GetComponent<DOTweenAnimation>().DOPlay();
                         }
                         else if (gObj.name == "Brick")
                         {
                             gObj.transform.DOMove(brickInstPos.position, 1).SetEase(Ease.InOutSine);
+                            Destroy(gObj, 1);
                             gObj = null;
                             brickStack.GetComponent<DOTweenAnimation>().DOPlay();
                         }
@@ -234,7 +240,7 @@ public class PlacingBricks : MonoBehaviour
                 else if (distance < 4f)
                 {
                     // On other levels the slot object itself is shown as the placed piece, and the
-                    // dragged copy is hidden.
+                    // dragged copy is destroyed.
                     placingPosition[counter].gameObject.SetActive(true);
                     counter++;
                     if (gObj.name == "Cement")
@@ -247,7 +253,7 @@ public class PlacingBricks : MonoBehaviour
                         // GamePlay instead of unlocking cement again.
                         InatilizeCementItems();
                     }
-                    gObj.SetActive(false);
+                    Destroy(gObj);
                     gObj = null;
                 }
                 else if (distance > 4f)
@@ -255,11 +261,13 @@ public class PlacingBricks : MonoBehaviour
                     if (gObj.name == "Cement")
                     {
                         gObj.transform.DOMove(cementInstPos.position, 1).SetEase(Ease.InOutSine);
+                        Destroy(gObj, 1);
                         gObj = null;
                     }
                     else if (gObj.name == "Brick")
                     {
                         gObj.transform.DOMove(brickInstPos.position, 1).SetEase(Ease.InOutSine);
+                        Destroy(gObj, 1);
                         gObj = null;
                     }
                 }

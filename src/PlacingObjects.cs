@@ -20,12 +20,13 @@ public class PlacingObjects : MonoBehaviour {
 
     private void Start()
     {
-        // The child count is read once at Start, from the first group's root only.
+        // The child count of the first group's root; OnPlacingPosition reads it again for each group.
         counter = materials[repeat].transform.childCount;
     }
 
     public void OnPlacingPosition()
     {
+        counter = materials[repeat].transform.childCount;
         materials[repeat].transform.parent = null;
         print("Placing Pos Calling");
         once = false;

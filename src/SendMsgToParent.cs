@@ -15,8 +15,8 @@ public class SendMsgToParent : MonoBehaviour
 
     void OnTriggerEnter( Collider other )
     {
-        // Only a null name is caught here; an empty name still reaches SendMessageUpwards.
-        if ( parentFnOnTriggerEnter != null )
+        // A name left unassigned (null, or empty as the Inspector saves it) is caught here.
+        if ( !string.IsNullOrEmpty( parentFnOnTriggerEnter ) )
         {
             if ( other.gameObject.tag == "PickMe" )
             {
@@ -73,7 +73,7 @@ public class SendMsgToParent : MonoBehaviour
     {
         // OnTriggerStay runs every physics step while the overlap lasts, so the handler can be
         // called many times per contact.
-        if ( prntFnOnTrgStay != null )
+        if ( !string.IsNullOrEmpty( prntFnOnTrgStay ) )
         {
             if ( other.gameObject.tag == "Snow" )
             {
@@ -94,7 +94,7 @@ public class SendMsgToParent : MonoBehaviour
 
     void OnTriggerExit( Collider other )
     {
-        if ( parentFnOnTriggerExit != null )
+        if ( !string.IsNullOrEmpty( parentFnOnTriggerExit ) )
         {
             if ( other.gameObject.tag == "Snow" )
             {
@@ -115,12 +115,12 @@ public class SendMsgToParent : MonoBehaviour
     }
 
     /// <summary>
-    /// parentFnOnParticleCol is not checked for null here, unlike the trigger handlers.
+    /// Relays "Fire" particle hits when parentFnOnParticleCol is assigned.
     /// </summary>
     void OnParticleCollision( GameObject other )
     {
 
-        if ( other.gameObject.tag == "Fire" )
+        if ( other.gameObject.tag == "Fire" && !string.IsNullOrEmpty( parentFnOnParticleCol ) )
         {
             gameObject.SendMessageUpwards( parentFnOnParticleCol, other.gameObject );
         }

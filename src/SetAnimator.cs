@@ -17,9 +17,8 @@ public class SetAnimator : MonoBehaviour
 
     void Update()
     {
-            // GetKeyDown is true only on the frame the key goes down, so Forward is 0.5 for that
-            // single frame and 0 again on the next.
-            if ( Input.GetKeyDown( KeyCode.W ) )
+            // Forward is 0.5 while W is held and 0 once it is released.
+            if ( Input.GetKey( KeyCode.W ) )
             {
                 state = 1;
             }else

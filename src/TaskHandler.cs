@@ -57,9 +57,8 @@ public class TaskHandler : MonoBehaviour
         // If numToDo is 0, the division gives Infinity or NaN for fillAmount.
         progressBar.fillAmount = ( float )counter / ( float )numToDo;
 
-        // Equality triggers every time the count lands exactly on the target. Overshooting
-        // triggers only while once is false, so LevelComplete can still run more than once.
-        if ( counter == numToDo || ( counter > numToDo && !once ) )
+        // Reaching or passing the target completes the level once.
+        if ( ( counter == numToDo || counter > numToDo ) && !once )
         {
             once = true;
             GameManager.instance.LevelComplete();

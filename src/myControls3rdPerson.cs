@@ -134,9 +134,8 @@ public class myControls3rdPerson : MonoBehaviour
         // numberToPlant of 0 gives infinity or NaN.
         progressBar.fillAmount = (float)(counter) / (float)(numberToPlant);
 
-        // && binds tighter than ||, so this reads counter == numberToPlant || (counter >
-        // numberToPlant && !once).
-        if (counter == numberToPlant || counter > numberToPlant && !once)
+        // Reaching or passing numberToPlant completes the level once.
+        if ((counter == numberToPlant || counter > numberToPlant) && !once)
         {
             once = true;
             GameManager.instance.LevelComplete();
@@ -174,7 +173,7 @@ public class myControls3rdPerson : MonoBehaviour
 
         progressBar.fillAmount = (float)(counter) / (float)(numberToPlant);
 
-        if (counter == numberToPlant || counter > numberToPlant && !once)
+        if ((counter == numberToPlant || counter > numberToPlant) && !once)
         {
             once = true;
             GameManager.instance.LevelComplete();
@@ -201,6 +200,17 @@ public class myControls3rdPerson : MonoBehaviour
     {
         
 
+    }
+    /// <summary>
+    /// Shows the chosen control UI again when this player is enabled again.
+    /// </summary>
+    void OnEnable()
+    {
+        if (isTrackPad)
+        { trackPad.SetActive(true); }
+        if (isCf)
+        { cF.SetActive(true); }
+        moveBtn.SetActive(true);
     }
     /// <summary>
     /// Hides the shared control UI when this player is disabled so it doesn't linger for the next
@@ -267,8 +277,7 @@ public class myControls3rdPerson : MonoBehaviour
                 angle = lBow.transform.localEulerAngles.x;
                 angle = (angle > 180) ? angle - 360 : angle;
 
-                // The upward bow limit is fixed at 40 degrees here; maxLBow is not used.
-                if (angle < 40)
+                if (angle < maxLBow)
                 {
                     lBow.localEulerAngles += new Vector3(0.4f, 0, 0);
                 }

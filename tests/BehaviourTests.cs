@@ -62,8 +62,9 @@ public class BehaviourTests : Scene
         rider.GetComponent<SetMyAnim>().SetMySpeed();
         Assert.Equal(1f, anim.GetFloat("Speed"));
         Engine.KeyDown(KeyCode.W);
-        Frames(1);
+        Frames(2);
         Assert.Equal(0.5f, anim.GetFloat("Forward"));
+        Engine.KeyUp(KeyCode.W);
         Frames(1);
         Assert.Equal(0f, anim.GetFloat("Forward"));
         thrower.OnPickAnim();

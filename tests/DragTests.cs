@@ -76,8 +76,11 @@ public class DragTests : TouchScene
         for (int i = 0; i < 2; i++)
         {
             Assert.True(il.itemPos2[i].gameObject.activeSelf);
+            // A placed piece stays where it is.
+            if (i == 1) Drag(il.itemsToPick2[0], il.itemPos2[1].position);
             Drag(il.itemsToPick2[i], il.itemPos2[i].position);
             Run(3.1f);
+            Assert.Equal(il.itemPos2[0].position, il.itemsToPick2[0].transform.position);
             Assert.Equal(il.itemPos2[i].position, il.itemsToPick2[i].transform.position);
             Assert.False(il.itemPos2[i].gameObject.activeSelf);
         }
@@ -90,6 +93,12 @@ public class DragTests : TouchScene
         Level();
         var sl = Slots();
         Frames(1);
+        // Dropped away, the object goes back, and a later touch on nothing doesn't move it.
+        Drag(sl.objToPick[0], new Vector3(0, 10, 0));
+        Run(1.1f);
+        Touch(TouchPhase.Began, new Vector3(20, 20, 0));
+        Touch(TouchPhase.Moved, new Vector3(20, 10, 0));
+        Assert.Equal(new Vector3(0, -25, 0), sl.objToPick[0].transform.position);
         for (int i = 0; i < 2; i++)
         {
             Assert.True(sl.placingPosition[i].gameObject.activeSelf);
@@ -109,8 +118,10 @@ public class DragTests : TouchScene
         Drag(pb.cementStack, pb.placingPosition[0].position);
         Drag(pb.brickStack, pb.placingPosition[1].position);
         Assert.True(pb.placingPosition[0].gameObject.activeSelf && pb.placingPosition[1].gameObject.activeSelf);
+        Drag(pb.brickStack, pb.placingPosition[1].position);
         Run(3.1f);
         Assert.True(Completed(gm));
+        Assert.Empty(Engine.exceptions);
     }
 
     [Fact]
@@ -149,6 +160,9 @@ public class DragTests : TouchScene
             var (stack, other) = i % 2 == 0 ? (pb.cementStack, pb.brickStack) : (pb.brickStack, pb.cementStack);
             Drag(other, pb.placingPosition[i].position);
             Drag(stack, pb.placingPosition[i].position);
+            // The stack touched again while the piece moves doesn't take its place.
+            Touch(TouchPhase.Began, stack.transform.position);
+            Touch(TouchPhase.Ended, stack.transform.position);
             Run(i % 2 == 0 ? 2.1f : 8.1f);
             Assert.Equal(i + 1, pb.counter);
             Assert.Equal(i % 2 == 1 ? "BaseCreator" : null, pb.blocks.playing);
@@ -187,6 +201,10 @@ public class DragTests : TouchScene
         var zone = Add<DropZoneB>("Zone");
         Run(0.2f);
         Assert.False(d.draggableSprite[1].GetComponent<Button>().interactable);
+        // A drag from a sprite that is not selected shows no drop zone.
+        d.OnBeginDrag(new PointerEventData());
+        Assert.False(d.dropSprite.activeSelf);
+        d.OnEndDrag(new PointerEventData());
         DragSprite(d, null);
         Run(0.6f);
         Assert.Equal(new Vector3(0, -300, 0), d.draggableSprite[0].transform.position);

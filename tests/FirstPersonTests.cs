@@ -55,6 +55,7 @@ public class FirstPersonTests : Scene
         var gm = Session();
         var cr = Hands(7);
         Crop(-2); Crop(-4);
+        At(30, "S2");
         for (int i = 0; i < 14; i++)
         {
             if (i % 7 == 0)
@@ -68,6 +69,7 @@ public class FirstPersonTests : Scene
             Aim(i * 2);
             Assert.True(Shown(place));
             cr.OnPlaceBtn();
+            if (i == 0) Aim(30);
             Assert.Equal((6 - i % 7) + " / 7", Text);
             Run(0.5f);
             Assert.Equal(cr.mat, spot.GetComponent<MeshRenderer>().material);

@@ -31,6 +31,7 @@ public class MachineTests : Scene
         (hook.useTag, hook.onHook, hook.otherTags, crane.hook) = (true, true, new[] { "PickMe" }, hook.gameObject);
         (crane.rotationString, crane.trollyMoveString, crane.minRotatePart, crane.maxRotatePart, crane.minScroll, crane.maxScroll) = ("Turn", "Trolley", -30, 150, 4, 6);
         var (a, spotsA) = Load(0, 45);
+        Obj("Piece", a.transform);
         var (b, spotsB) = Load(60, 120);
         crane.materials = new[] { a, b };
         crane.group = new[] { new CraneHandler.parent { PlacingPos = spotsA }, new CraneHandler.parent { PlacingPos = spotsB } };
@@ -69,7 +70,7 @@ public class MachineTests : Scene
         (p.moveBtn, p.trackPad, p.cF, p.progressBar_UI) = (Obj("Move", null, false), Obj("Pad", null, false), Obj("CF2", null, false), Obj("Bar", null, false));
         (p.isTrackPad, p.isCf, p.isProgress, p.numberToPlant, p.progressBar) = (true, true, true, 4, Add<Image>("Fill"));
         (p.body, p.lBow, p.cF2BodyString, p.cF2StateLBow) = (Obj("Body").transform, Obj("Boom").transform, "Body3", "Boom3");
-        (p.ActiveMoveControls, p.minBody, p.maxBody, p.minLBow) = (true, -30, 30, -30);
+        (p.ActiveMoveControls, p.minBody, p.maxBody, p.minLBow, p.maxLBow) = (true, -30, 30, -30, 30);
         return p;
     }
 
@@ -162,6 +163,8 @@ public class MachineTests : Scene
         Assert.True(p.otherAnim.enabled);
         p.gameObject.SetActive(false);
         Assert.False(p.moveBtn.activeSelf || p.trackPad.activeSelf || p.cF.activeSelf);
+        p.gameObject.SetActive(true);
+        Assert.True(p.moveBtn.activeSelf && p.trackPad.activeSelf && p.cF.activeSelf);
     }
 
     [Fact]
@@ -184,10 +187,10 @@ public class MachineTests : Scene
     {
         Session();
         var (tower, crane, pump, p) = (Tower(), Mobile(), Pump(), Player());
-        (tower.maxRotatePart, crane.maxBody) = (30, 30);
+        (tower.maxRotatePart, crane.maxBody, tower.rope, tower.ropeString) = (30, 30, Obj("Rope", tower.scrollPart), "Rope");
         foreach (int up in new[] { -1, 1 })
         {
-            foreach (var (axis, sign) in new[] { ("Turn", -1), ("Trolley", 1), ("Body", 1), ("Boom", 1), ("Pump", -1), ("Body3", 1), ("Boom3", 1) })
+            foreach (var (axis, sign) in new[] { ("Turn", -1), ("Trolley", 1), ("Rope", -1), ("Body", 1), ("Boom", 1), ("Pump", -1), ("Body3", 1), ("Boom3", 1) })
                 CF2Input.SetAxis(axis, up * sign);
             Frames(200);
             foreach (var t in new[] { tower.rotatPart, crane.body, pump.body, p.body })
@@ -195,6 +198,7 @@ public class MachineTests : Scene
             Assert.InRange((crane.lBow.localEulerAngles.x + 180) % 360 - 180, up * 30 - 0.41f, up * 30 + 0.41f);
             Assert.InRange(tower.scrollPart.localPosition.z, 5 + up - 0.05f, 5 + up + 0.05f);
         }
-        Assert.InRange(p.lBow.localEulerAngles.x, 40, 40.41f);
+        Assert.InRange(p.lBow.localEulerAngles.x, 30, 30.41f);
+        Assert.True(tower.rope.transform.localScale.y > 7);
     }
 }

@@ -110,7 +110,7 @@ public class TouchTests : TouchScene
         var po = Add<PlacingObjects>("Placer");
         po.materials = new[] { Obj("Group0"), Obj("Group1") };
         po.group = new PlacingObjects.parent[2];
-        for (int k = 0; k < 4; k++) Obj("Piece", po.materials[k / 2].transform);
+        for (int k = 0; k < 5; k++) Obj("Piece", po.materials[k / 3].transform);
         for (int g = 0; g < 2; g++) po.group[g].PlacingPos = new[] { P(g, 0).gameObject, P(g, 1).gameObject };
         Frames(1);
         for (int g = 0; g < 2; g++)

@@ -130,6 +130,7 @@ public class TriggerTests : Scene
         Assert.Equal("Untagged", crate.tag);
         Assert.True(!body.isKinematic && body.useGravity);
         Assert.True(!shut.activeSelf && open.activeSelf);
+        other.transform.position = Far;
         Frames(10);
         Assert.True(crate.transform.position.y > 0.01f);
         Assert.Equal("Player", other.tag);
