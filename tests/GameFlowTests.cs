@@ -179,7 +179,7 @@ public class GameFlowTests : Scene
         Assert.Equal(1f, Time.timeScale);
         Frames(10);
         Assert.Equal("Menu", Engine.sceneName);
-        // The Menu's own load is held at 0.9 when a click loads another scene.
+        // A click while the Menu's own load is held at 0.9 still loads its scene.
         Run(0.5f);
         Object.FindObjectOfType<Loading>().OnClick("Gameplay");
         Run(1f);
