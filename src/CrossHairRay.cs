@@ -35,13 +35,13 @@ public class CrossHairRay : MonoBehaviour
     /// Shared with DetectRayCast, which rewinds its animation whenever this is true, so every such
     /// object resets at once.
     /// </summary>
-    public static bool x;
+    public static bool rewindAnim;
     // Use this for initialization
     void Start()
 	{
 		cam = GetComponentInChildren<Camera>();
 		start.Invoke();
-		x = false;
+		rewindAnim = false;
     }
 	GameObject rayDr;
 	/// <summary>
@@ -58,7 +58,7 @@ public class CrossHairRay : MonoBehaviour
             // Get 1st Obj
             if (hit.transform.gameObject.tag == "S1" && !isPicked)
             {
-                x = false;
+                rewindAnim = false;
                 // Setting btns
                 obj_1 = hit.transform.gameObject;
                 // sendMsg makes StartAnim and the button set-up run once per continuous aim at an
@@ -77,7 +77,7 @@ public class CrossHairRay : MonoBehaviour
             else if (!isPicked)
             {
                 // Stop Animation
-                x = true;
+                rewindAnim = true;
                 sendMsg = false;
                 // Enable/Disable btns
                 if (isBtn)
@@ -95,7 +95,7 @@ public class CrossHairRay : MonoBehaviour
 
                 if (isPicked && obj_2 != null)
                 {
-                    x = false;
+                    rewindAnim = false;
                     // Setting btns
                     btn_Place.gameObject.SetActive(true);
                     btn_Pick.gameObject.SetActive(false);
@@ -113,7 +113,7 @@ public class CrossHairRay : MonoBehaviour
 				if(hit.transform.gameObject.tag != "S2" && isPicked && isBtn)
 				{
 					btn_Place.GetComponent<Button>().interactable = false;
-					x = true;
+					rewindAnim = true;
 					isBtn = false;
 				}
             }
@@ -121,7 +121,7 @@ public class CrossHairRay : MonoBehaviour
         else
         {
             // No hit within 2 m tells every DetectRayCast object to rewind.
-            x = true;
+            rewindAnim = true;
         }
 
     }

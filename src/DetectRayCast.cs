@@ -20,7 +20,7 @@ public class DetectRayCast : MonoBehaviour
     void Update()
     {
         // Runs every frame, so the tween keeps rewinding for as long as the flag stays true.
-        if (CrossHairRay.x == true)
+        if (CrossHairRay.rewindAnim == true)
         {
             gameObject.GetComponent<DOTweenAnimation>().DORewind();
         }

@@ -95,9 +95,9 @@ public class FirstPersonTests : Scene
         Assert.False(pick.activeSelf);
         Aim(4);
         Frames(25);
-        Assert.True(Shown(pick) && !CrossHairRay.x && crop.transform.position.y > 0.05f);
+        Assert.True(Shown(pick) && !CrossHairRay.rewindAnim && crop.transform.position.y > 0.05f);
         Aim(2);
-        Assert.True(!pick.activeSelf && CrossHairRay.x && crop.transform.position.y == 0);
+        Assert.True(!pick.activeSelf && CrossHairRay.rewindAnim && crop.transform.position.y == 0);
 
         Aim(4);
         cr.OnPickBtn();
