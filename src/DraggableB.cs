@@ -188,7 +188,7 @@ public class DraggableB : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
             }
             // This runs after the 0.5 s slide has finished and records the raised positions as the
             // new rest points for the snap-back.
-            Invoke("Abc", 1f);
+            Invoke("RecordSpritePositions", 1f);
         }
         else
         {
@@ -200,7 +200,7 @@ public class DraggableB : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
         GameManager.instance.LevelComplete();
     }
 
-    void Abc()
+    void RecordSpritePositions()
     {
         for (int i = spriteNum; i < draggableSprite.Length; i++)
         {
