@@ -293,8 +293,8 @@ public class MobileCrane : MonoBehaviour
             yAxis1 = yAxis1 - 0.08f;
 
 
-            var distance = Mathf.Abs(0 - yAxis1);
-            rope.transform.localScale = new Vector3(rope.transform.localScale.x, distance, rope.transform.localScale.z);
+            var newYaxis = Mathf.Abs(0 - yAxis1);
+            rope.transform.localScale = new Vector3(rope.transform.localScale.x, newYaxis, rope.transform.localScale.z);
 
         }
         if ((StateRope == -1))
@@ -306,8 +306,8 @@ public class MobileCrane : MonoBehaviour
             yAxis1 = yAxis1 + 0.08f;
 
 
-            var distance = Mathf.Abs(0 - yAxis1);
-            rope.transform.localScale = new Vector3(rope.transform.localScale.x, distance, rope.transform.localScale.z);
+            var newYaxis = Mathf.Abs(0 - yAxis1);
+            rope.transform.localScale = new Vector3(rope.transform.localScale.x, newYaxis, rope.transform.localScale.z);
 
         }
 
