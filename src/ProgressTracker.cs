@@ -12,7 +12,7 @@ public class ProgressTracker : MonoBehaviour {
     {
         counter += count;
         // For example, counter 3 and numToDo 4 give a fill of 0.75.
-        progressBar.fillAmount = (float)counter / (float)numToDo;
+        progressBar.fillAmount = (float)counter / numToDo;
         if ((counter == numToDo || counter>numToDo) && !once)
         {
             once = true;

@@ -55,7 +55,7 @@ public class TaskHandler : MonoBehaviour
     {
         counter += count;
         // If numToDo is 0, the division gives Infinity or NaN for fillAmount.
-        progressBar.fillAmount = ( float )counter / ( float )numToDo;
+        progressBar.fillAmount = ( float )counter / numToDo;
 
         // Reaching or passing the target completes the level once.
         if ( ( counter == numToDo || counter > numToDo ) && !once )

@@ -64,7 +64,7 @@ public class WallPaint : MonoBehaviour
                             hit.transform.gameObject.SetActive( false );
                             counter++;
                         // If numToPick is 0, the division gives Infinity or NaN.
-                        progressFiller.fillAmount = ( float )counter / ( float )numToPick;
+                        progressFiller.fillAmount = ( float )counter / numToPick;
 
                         if ( counter == numToPick || ( counter > numToPick && !once ) )
                         {

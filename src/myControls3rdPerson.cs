@@ -132,7 +132,7 @@ public class myControls3rdPerson : MonoBehaviour
 
         // Fill is counter divided by numberToPlant. For example, 3 of 12 gives 0.25. A
         // numberToPlant of 0 gives infinity or NaN.
-        progressBar.fillAmount = (float)(counter) / (float)(numberToPlant);
+        progressBar.fillAmount = (float)counter / numberToPlant;
 
         // Reaching or passing numberToPlant completes the level once.
         if ((counter == numberToPlant || counter > numberToPlant) && !once)
@@ -171,7 +171,7 @@ public class myControls3rdPerson : MonoBehaviour
     {
         counter = counter + 1;
 
-        progressBar.fillAmount = (float)(counter) / (float)(numberToPlant);
+        progressBar.fillAmount = (float)counter / numberToPlant;
 
         if ((counter == numberToPlant || counter > numberToPlant) && !once)
         {
